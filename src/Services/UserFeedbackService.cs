@@ -1,0 +1,78 @@
+using System;
+using System.Data.Entity;
+using System.Linq;
+using Sellerix.UserFeedbacks.DAL.Models;
+
+namespace Sellerix.UserFeedbacks.DAL.Services
+{
+    public class UserFeedbackService
+    {
+        /// <summary>
+        /// New feedback starts with an empty admin comment and status 0.
+        /// </summary>
+        public static UserFeedback Create(UserFeedbackContext entity, long userId, string userName, string message,
+            string email, byte[] logBytes)
+        {
+            return entity.UserFeedbacks.Add(new UserFeedback(userId, userName, string.Empty, 0, message, email, logBytes));
+        }
+
+        /// <summary>
+        /// Both entities are only staged; one SaveChanges writes the feedback and its e-mail row
+        /// together.
+        /// </summary>
+        public static Tuple<UserFeedback, EmailData> CreateWithEmail(UserFeedbackContext context, long userId, string userName,
+                                                                     string message,
+                                                                     string email, byte[] logBytes)
+        {
+            var feedback = Create(context, userId, userName, message, email, logBytes);
+            var emailData = EmailService.Create(context, feedback);
+
+            return new Tuple<UserFeedback, EmailData>(feedback, emailData);
+
+        }
+
+        /// <summary>
+        /// Throws if no feedback has this id.
+        /// </summary>
+        public static UserFeedback Edit(long id, UserFeedbackContext entity, FeedbackStatus status,
+            string adminComment = null)
+        {
+            var userFeedback = entity.UserFeedbacks.First(x => x.Id == id);
+            // Null or empty comments keep the current one, so this method cannot clear a comment.
+            if (!string.IsNullOrEmpty(adminComment))
+                userFeedback.AdminComment = adminComment;
+            if (userFeedback.ClientLogStatus != (byte) status)
+                userFeedback.ClientLogStatusType = status;
+            return userFeedback;
+        }
+
+        /// <summary>
+        /// A null userId returns every feedback.
+        /// </summary>
+        public static IQueryable<UserFeedback> Find(long? userId, UserFeedbackContext entity)
+        {
+            IQueryable<UserFeedback> q = entity.UserFeedbacks;
+            if (userId != null)
+                q = q.Where(x => x.UserId == userId.Value);
+            return q;
+        }
+
+        /// <summary>
+        /// A null status returns every feedback.
+        /// </summary>
+        public static IQueryable<UserFeedback> FindByStatus(UserFeedbackContext entity, FeedbackStatus? status = null)
+        {
+            IQueryable<UserFeedback> q = entity.UserFeedbacks;
+            if (status != null)
+                q = q.Where(x => x.ClientLogStatus == (byte) status.Value);
+            return q;
+        }
+
+        public static void Delete(UserFeedbackContext jobContext, long userId)
+        {
+            // Loads all of the user's feedback into memory before removing it; cascade also
+            // removes their EmailData rows.
+            jobContext.UserFeedbacks.RemoveRange(jobContext.UserFeedbacks.Where(x => x.UserId == userId).ToList());
+        }
+    }
+}
