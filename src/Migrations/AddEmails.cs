@@ -7,14 +7,14 @@ namespace Sellerix.UserFeedbacks.DAL.Migrations
     {
         public override void Up()
         {
-            // Keyed on UserFeedbackId, so each feedback entry has at most one email type row,
+            // Keyed on UserFeedbackId, so each feedback entry has at most one email row,
             // deleted with its entry.
             CreateTable(
                 "dbo.EmailDatas",
                 c => new
                     {
                         UserFeedbackId = c.Long(nullable: false),
-                        Type = c.Short(nullable: false),
+                        SendCount = c.Byte(nullable: false),
                     })
                 .PrimaryKey(t => t.UserFeedbackId)
                 .ForeignKey("dbo.UserFeedbacks", t => t.UserFeedbackId, cascadeDelete: true)

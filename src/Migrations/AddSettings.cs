@@ -13,7 +13,7 @@ namespace Sellerix.UserFeedbacks.DAL.Migrations
                 "dbo.CustomSettings",
                 c => new
                     {
-                        Key = c.Short(nullable: false),
+                        Key = c.Byte(nullable: false),
                         Value = c.String(),
                     })
                 .PrimaryKey(t => t.Key);
