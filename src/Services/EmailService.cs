@@ -31,10 +31,11 @@ namespace Sellerix.UserFeedbacks.DAL.Services
                 context.EmailData,
                 feedback => feedback.Id,
                 emailData => emailData.UserFeedbackId,
-                (feedback, emailData) =>
-                    new EmailQueueObject(feedback.Id, feedback.Email, feedback.UserName,
-                        emailData.SendCount)
-                );
+                (feedback, emailData) => new { feedback.Id, feedback.Email, feedback.UserName, emailData.SendCount })
+                // EF6 can't translate a constructor with arguments, so the struct is built in memory.
+                .AsEnumerable()
+                .Select(x => new EmailQueueObject(x.Id, x.Email, x.UserName, x.SendCount))
+                .AsQueryable();
         }
 
         /// <summary>

@@ -11,18 +11,30 @@ namespace UserFeedbacks.DAL.Tests
 {
     public class MigrationTests
     {
-        [Fact]
-        public void MigrationsCreateAWorkingDatabaseFromAnEmptyFile()
+        public static DbMigrator Migrator(string connectionString)
         {
-            var file = Path.GetTempFileName();
-            var connectionString = "Data Source=" + file + ";Foreign Keys=True";
-            var migrator = new DbMigrator(new Configuration
+            return new DbMigrator(new Configuration
             {
                 TargetDatabase = new DbConnectionInfo(connectionString, SqliteConfiguration.ProviderName)
             });
+        }
 
-            migrator.Update();
+        /// <summary>
+        /// An empty SQLite file that the migrations have brought up to date.
+        /// </summary>
+        public static string NewDatabase()
+        {
+            var connectionString = "Data Source=" + Path.GetTempFileName() + ";Foreign Keys=True";
+            Migrator(connectionString).Update();
+            return connectionString;
+        }
 
+        [Fact]
+        public void MigrationsCreateAWorkingDatabaseFromAnEmptyFile()
+        {
+            var connectionString = NewDatabase();
+
+            var migrator = Migrator(connectionString);
             Assert.Equal(new[] { "201709150912301_InitialCreate", "201710060827595_AddSettings", "201711011607141_AddEmails" },
                 migrator.GetDatabaseMigrations().OrderBy(id => id));
             Assert.Empty(migrator.GetPendingMigrations());
