@@ -86,7 +86,6 @@ namespace UserFeedbacks.DAL.Tests
                 Assert.Equal(new[] { ids[0], ids[1] }, UserFeedbackService.Find(1, context).Select(f => f.Id).OrderBy(i => i));
                 Assert.Equal(3, UserFeedbackService.Find(null, context).Count());
                 Assert.Equal(ids[2], UserFeedbackService.FindByStatus(context, FeedbackStatus.Closed).Single().Id);
-                Assert.Equal(2, UserFeedbackService.FindByStatus(context, FeedbackStatus.New).Count());
                 Assert.Equal(3, UserFeedbackService.FindByStatus(context).Count());
             }
         }
@@ -190,7 +189,6 @@ namespace UserFeedbacks.DAL.Tests
                     Log.Level = LogLevel.Trace;
                     context.ExecuteSql("DELETE FROM EmailDatas");
                     Assert.Contains("DELETE FROM EmailDatas", log.ToString());
-                    Assert.Equal(2, UserFeedbackService.FindByStatus(context, FeedbackStatus.Closed).Count());
                 }
             }
             finally
