@@ -30,8 +30,10 @@ namespace Sellerix.UserFeedbacks.DAL.Services
 
         public static void Delete(UserFeedbackContext entity, long userId)
         {
-            // Find returns null for an unknown user, which is then passed to Remove.
-            entity.UserIsSyncs.Remove(Find(entity, userId));
+            // An unknown user has no sync row, so there is nothing to remove.
+            var userIsSync = Find(entity, userId);
+            if (userIsSync != null)
+                entity.UserIsSyncs.Remove(userIsSync);
         }
     }
 }

@@ -114,6 +114,7 @@ namespace UserFeedbacks.DAL.Tests
                 UserIsSyncService.Create(context, 5, false);
                 context.SaveChanges();
                 Assert.Null(UserIsSyncService.Find(context, 6));
+                UserIsSyncService.Delete(context, 6);
                 UserIsSyncService.Edit(context, 5, true);
                 context.SaveChanges();
             }
