@@ -66,9 +66,9 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         public static void IncreaseSendCount(UserFeedbackContext context, long id)
         {
             // SendCount is a byte, so the count wraps from 255 back to 0 unchecked.
-            var emailDataToRemove = context.EmailData.FirstOrDefault(data => data.UserFeedbackId == id);
-            if (emailDataToRemove != null)
-                emailDataToRemove.SendCount += 1;
+            var emailData = context.EmailData.FirstOrDefault(data => data.UserFeedbackId == id);
+            if (emailData != null)
+                emailData.SendCount += 1;
         }
     }
 }

@@ -10,10 +10,10 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         /// <summary>
         /// New feedback starts with an empty admin comment and status 0.
         /// </summary>
-        public static UserFeedback Create(UserFeedbackContext entity, long userId, string userName, string message,
+        public static UserFeedback Create(UserFeedbackContext context, long userId, string userName, string message,
             string email, byte[] logBytes)
         {
-            return entity.UserFeedbacks.Add(new UserFeedback(userId, userName, string.Empty, 0, message, email, logBytes));
+            return context.UserFeedbacks.Add(new UserFeedback(userId, userName, string.Empty, 0, message, email, logBytes));
         }
 
         /// <summary>
@@ -34,10 +34,10 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         /// <summary>
         /// Throws if no feedback has this id.
         /// </summary>
-        public static UserFeedback Edit(long id, UserFeedbackContext entity, FeedbackStatus status,
+        public static UserFeedback Edit(long id, UserFeedbackContext context, FeedbackStatus status,
             string adminComment = null)
         {
-            var userFeedback = entity.UserFeedbacks.First(x => x.Id == id);
+            var userFeedback = context.UserFeedbacks.First(x => x.Id == id);
             // Null or empty comments keep the current one, so this method cannot clear a comment.
             if (!string.IsNullOrEmpty(adminComment))
                 userFeedback.AdminComment = adminComment;
@@ -49,9 +49,9 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         /// <summary>
         /// A null userId returns every feedback.
         /// </summary>
-        public static IQueryable<UserFeedback> Find(long? userId, UserFeedbackContext entity)
+        public static IQueryable<UserFeedback> Find(long? userId, UserFeedbackContext context)
         {
-            IQueryable<UserFeedback> q = entity.UserFeedbacks;
+            IQueryable<UserFeedback> q = context.UserFeedbacks;
             if (userId != null)
                 q = q.Where(x => x.UserId == userId.Value);
             return q;
@@ -60,19 +60,19 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         /// <summary>
         /// A null status returns every feedback.
         /// </summary>
-        public static IQueryable<UserFeedback> FindByStatus(UserFeedbackContext entity, FeedbackStatus? status = null)
+        public static IQueryable<UserFeedback> FindByStatus(UserFeedbackContext context, FeedbackStatus? status = null)
         {
-            IQueryable<UserFeedback> q = entity.UserFeedbacks;
+            IQueryable<UserFeedback> q = context.UserFeedbacks;
             if (status != null)
                 q = q.Where(x => x.ClientLogStatus == (byte) status.Value);
             return q;
         }
 
-        public static void Delete(UserFeedbackContext jobContext, long userId)
+        public static void Delete(UserFeedbackContext context, long userId)
         {
             // Loads all of the user's feedback into memory before removing it; cascade also
             // removes their EmailData rows.
-            jobContext.UserFeedbacks.RemoveRange(jobContext.UserFeedbacks.Where(x => x.UserId == userId).ToList());
+            context.UserFeedbacks.RemoveRange(context.UserFeedbacks.Where(x => x.UserId == userId).ToList());
         }
     }
 }

@@ -5,16 +5,16 @@ namespace Sellerix.UserFeedbacks.DAL.Services
 {
     public class UserIsSyncService
     {
-        public static void Create(UserFeedbackContext entity, long userId, bool isSync)
+        public static void Create(UserFeedbackContext context, long userId, bool isSync)
         {
             var userIsSync = new UserIsSync(userId, isSync);
-            entity.UserIsSyncs.Add(userIsSync);
+            context.UserIsSyncs.Add(userIsSync);
         }
 
-        public static UserIsSync Edit(UserFeedbackContext entity, long userId, bool isSync)
+        public static UserIsSync Edit(UserFeedbackContext context, long userId, bool isSync)
         {
             // Throws if the user has no sync row.
-            var userIsSync = entity.UserIsSyncs.First(x => x.UserId == userId);
+            var userIsSync = context.UserIsSyncs.First(x => x.UserId == userId);
             if (userIsSync.IsSync != isSync)
                 userIsSync.IsSync = isSync;
             return userIsSync;
@@ -23,17 +23,17 @@ namespace Sellerix.UserFeedbacks.DAL.Services
         /// <summary>
         /// Returns null when the user has no sync row.
         /// </summary>
-        public static UserIsSync Find(UserFeedbackContext entity, long userId)
+        public static UserIsSync Find(UserFeedbackContext context, long userId)
         {
-            return entity.UserIsSyncs.FirstOrDefault(x => x.UserId == userId);
+            return context.UserIsSyncs.FirstOrDefault(x => x.UserId == userId);
         }
 
-        public static void Delete(UserFeedbackContext entity, long userId)
+        public static void Delete(UserFeedbackContext context, long userId)
         {
             // An unknown user has no sync row, so there is nothing to remove.
-            var userIsSync = Find(entity, userId);
+            var userIsSync = Find(context, userId);
             if (userIsSync != null)
-                entity.UserIsSyncs.Remove(userIsSync);
+                context.UserIsSyncs.Remove(userIsSync);
         }
     }
 }
