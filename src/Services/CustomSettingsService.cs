@@ -7,10 +7,9 @@ namespace Sellerix.UserFeedbacks.DAL.Services
     {
         public static CustomSetting Create(UserFeedbackContext context, byte key, string value)
         {
-            var customSetting = new CustomSetting(key, value);
             // Only stages the insert; Key is the primary key, so adding a key that already exists
             // fails when saving.
-            return context.CustomSettings.Add(customSetting);
+            return context.CustomSettings.Add(new CustomSetting(key, value));
         }
 
         public static IQueryable<CustomSetting> Query(UserFeedbackContext context, byte? key = null, string value = null)
@@ -18,7 +17,7 @@ namespace Sellerix.UserFeedbacks.DAL.Services
             IQueryable<CustomSetting> q = context.CustomSettings;
             // A null key means no key filter, so all settings are returned.
             if (key != null)
-                q = q.Where(x => (byte?) x.Key == key);
+                q = q.Where(x => x.Key == key);
             // Null and empty both mean no value filter, so an empty Value can never be searched
             // for.
             if (!string.IsNullOrEmpty(value))

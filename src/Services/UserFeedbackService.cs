@@ -8,12 +8,12 @@ namespace Sellerix.UserFeedbacks.DAL.Services
     public class UserFeedbackService
     {
         /// <summary>
-        /// New feedback starts with an empty admin comment and status 0.
+        /// New feedback starts with an empty admin comment and status New.
         /// </summary>
         public static UserFeedback Create(UserFeedbackContext context, long userId, string userName, string message,
             string email, byte[] logBytes)
         {
-            return context.UserFeedbacks.Add(new UserFeedback(userId, userName, string.Empty, 0, message, email, logBytes));
+            return context.UserFeedbacks.Add(new UserFeedback(userId, userName, string.Empty, (byte) FeedbackStatus.New, message, email, logBytes));
         }
 
         /// <summary>

@@ -7,8 +7,7 @@ namespace Sellerix.UserFeedbacks.DAL.Services
     {
         public static void Create(UserFeedbackContext context, long userId, bool isSync)
         {
-            var userIsSync = new UserIsSync(userId, isSync);
-            context.UserIsSyncs.Add(userIsSync);
+            context.UserIsSyncs.Add(new UserIsSync(userId, isSync));
         }
 
         public static UserIsSync Edit(UserFeedbackContext context, long userId, bool isSync)
